@@ -1,0 +1,20 @@
+using UnityEngine;
+
+/// <summary>
+/// Component with no fields; Start and Update run nothing.
+/// </summary>
+public class MissionManager : MonoBehaviour {
+
+    
+
+	void Start ()
+    {
+        
+	}
+	
+
+	void Update ()
+    {
+        
+	}
+}
