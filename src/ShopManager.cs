@@ -196,13 +196,18 @@ public class ShopManager : MonoBehaviour {
         {
             if (id - 1 >= 0)
             {
-                // Money is taken only when the previous car is owned. Setting count to 0 makes
-                // later affordability checks always pass.
+                // A car is bought only when the previous car is owned; a locked car is neither
+                // bought nor selected. Setting count to 0 makes later affordability checks always
+                // pass.
                 if (!carBox[id].bought && carBox[id - 1].bought)
                 {
                     money -= carBox[id].count;
                     carBox[id].count = 0;
                     carBox[id].bought = true;
+                }
+                else if (!carBox[id].bought)
+                {
+                    return;
                 }
                 carCost.text = "BOUGHT";
                 buttonShopText.text = "SELECTED";
