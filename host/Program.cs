@@ -152,7 +152,7 @@ public static class Program
         {
             Type type = c.GetType();
             var fields = type.GetFields().Select(f => f.Name + "=" + Format(f.GetValue(c)));
-            var properties = type.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly).Where(p => !p.CanWrite).Select(p => p.Name + "=" + Format(p.GetValue(c)));
+            var properties = type.GetProperties(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly).Where(p => p.DeclaringType.Assembly != typeof(Object).Assembly).Select(p => p.Name + "=" + Format(p.GetValue(c)));
             shown.Append("  " + type.Name + ": " + string.Join(" ", fields.Concat(properties)) + "\n");
         }
         return shown.ToString();

@@ -73,7 +73,13 @@ namespace UnityEngine
 
         public override string ToString()
         {
-            return string.Format(CultureInfo.InvariantCulture, "({0:0.##}, {1:0.##}, {2:0.##})", x, y, z);
+            return string.Format(CultureInfo.InvariantCulture, "({0}, {1}, {2})", Round(x), Round(y), Round(z));
+        }
+
+        // Two decimals; adding 0 turns -0 into 0.
+        static float Round(float v)
+        {
+            return (float)Math.Round(v, 2) + 0f;
         }
     }
 
@@ -136,8 +142,7 @@ namespace UnityEngine
         static float Degrees(double radians)
         {
             float a = (float)(radians * Mathf.Rad2Deg) % 360;
-            // Adding 0 turns -0 into 0.
-            return a < 0 ? a + 360 : a + 0;
+            return a < 0 ? a + 360 : a;
         }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)
