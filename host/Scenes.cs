@@ -1,6 +1,7 @@
 // The game's two scenes, built in code as their scene files would hold them: objects, scripts
 // and the values set in the Inspector.
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -72,18 +73,12 @@ public static class Scenes
         shm.carImage = truckNames.Select((n, i) => Make("carImage" + i, canvas, active: i == 0)).ToArray();
         shm.LOCK = Make("LOCK", canvas, active: false);
         shm.shopButton = Make("shopButton", canvas, active: Application.loadedLevel == 0);
-        shm.carCost = Ui<Text>("carCost", canvas);
-        shm.moneyShop = Ui<Text>("moneyShop", canvas);
-        shm.barHp = Ui<Image>("barHp", canvas);
-        shm.barFuel = Ui<Image>("barFuel", canvas);
-        shm.barAccel = Ui<Image>("barAccel", canvas);
-        shm.barMobility = Ui<Image>("barMobility", canvas);
-        shm.hpCount = Ui<Text>("hpCount", canvas);
-        shm.fuelCount = Ui<Text>("fuelCount", canvas);
-        shm.accelCount = Ui<Text>("accelCount", canvas);
-        shm.mobilityCount = Ui<Text>("mobilityCount", canvas);
-        shm.buttonShopText = Ui<Text>("buttonShopText", canvas);
-        shm.moneyText = Ui<Text>("moneyText", canvas);
+        // Each Text and Image that ShopManager names is an object of the canvas under the field's name.
+        foreach (FieldInfo field in typeof(ShopManager).GetFields().Where(f => f.FieldType == typeof(Text) || f.FieldType == typeof(Image)))
+        {
+            GameObject ui = Make(field.Name, canvas);
+            field.SetValue(shm, field.FieldType == typeof(Text) ? ui.AddComponent<Text>() : ui.AddComponent<Image>());
+        }
         holder.AddComponent<MissionManager>();
         return shm;
     }
