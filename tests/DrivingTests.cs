@@ -203,7 +203,7 @@ public class DrivingTests
         Vector3 toCamera = Camera.main.transform.position - sign.position;
         Assert.Equal((toCamera / toCamera.magnitude).ToString(), sign.forward.ToString());
         Transform looker = Go("looker").transform;
-        Assert.Equal(truck.position + " " + Quaternion.LookRotation(Go("Mission1").transform.position - looker.position), looker.position + " " + looker.rotation);
+        Assert.Equal(truck.position + " " + Quaternion.LookRotation(Go("Mission1").transform.position - looker.position).eulerAngles, looker.position + " " + looker.eulerAngles);
         Transform minimap = Go("minimap").transform;
         Assert.Equal((truck.position + Vector3.up * 650) + " (0, 210, 0)", minimap.position + " " + minimap.eulerAngles);
         Assert.Equal("(-1, 0, 0) (0, 1, -2) (1, 0, 0) pivotMesh Instance", Go("pivot").GetComponent<MeshFilter>().sharedMesh + " " + Go("pivot").GetComponent<MeshFilter>().sharedMesh.name);

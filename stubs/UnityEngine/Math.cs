@@ -161,10 +161,6 @@ namespace UnityEngine
             return v + t * q.w + Vector3.Cross(u, t);
         }
 
-        public override string ToString()
-        {
-            return eulerAngles.ToString();
-        }
     }
 
     public static class Mathf
