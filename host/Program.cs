@@ -102,7 +102,7 @@ public static class Program
         }
         catch (TargetInvocationException e)
         {
-            Debug.Log(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
+            Debug.LogException(e.InnerException);
         }
         return "";
     }

@@ -27,9 +27,9 @@ public static class Scenes
         return go;
     }
 
-    static T Ui<T>(string name, Transform canvas, bool active = true) where T : Component, new()
+    static T Ui<T>(string name, Transform canvas) where T : Component, new()
     {
-        return Make(name, canvas, active: active).AddComponent<T>();
+        return Make(name, canvas).AddComponent<T>();
     }
 
     // A prefab: a blank placeholder that is not part of the scene.

@@ -16,7 +16,9 @@ namespace UnityEngine
 
         public static GameObject Instantiate(GameObject original)
         {
-            return original.Clone(null);
+            GameObject copy = original.Clone(null);
+            Engine.Awaken(copy);
+            return copy;
         }
 
         public static Component FindObjectOfType(Type type)
@@ -132,7 +134,6 @@ namespace UnityEngine
             {
                 child.gameObject.Clone(copy.transform);
             }
-            Engine.Awaken(copy);
             return copy;
         }
     }
@@ -200,7 +201,7 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Debug.Log(e.InnerException.GetType().Name + ": " + e.InnerException.Message);
+                Debug.LogException(e.InnerException);
             }
         }
     }
@@ -415,6 +416,11 @@ namespace UnityEngine
         public static void Log(object message)
         {
             Console.WriteLine(message);
+        }
+
+        public static void LogException(Exception exception)
+        {
+            Log(exception.GetType().Name + ": " + exception.Message);
         }
     }
 
