@@ -26,7 +26,7 @@ public class GameManager : MonoBehaviour {
         Instantiate(loc);
         shm = GetComponent<ShopManager>();
         Camera.main.GetComponent<RCCCarCamera>().playerCar = car[idCar].transform;
-        Camera.main.transform.eulerAngles = new Vector3(Camera.main.transform.eulerAngles.x,Camera.main.GetComponent<RCCCarCamera>().playerCar.position.y + 135, Camera.main.transform.eulerAngles.z);
+        Camera.main.transform.eulerAngles = new Vector3(Camera.main.transform.eulerAngles.x,Camera.main.GetComponent<RCCCarCamera>().playerCar.eulerAngles.y + 135, Camera.main.transform.eulerAngles.z);
 	}
 
 	

@@ -66,7 +66,7 @@ public class carStatsBox : MonoBehaviour {
         {
             timer -= Time.deltaTime;
             // For the first 20 seconds a constant forward push is applied to the car.
-            GetComponent<Rigidbody>().AddRelativeForce(transform.forward * 350);
+            GetComponent<Rigidbody>().AddRelativeForce(Vector3.forward * 350);
         }
         
         // Fuel use grows with speed: at speed 120 it burns 1 unit per second.
